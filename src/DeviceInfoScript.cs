@@ -1,28 +1,17 @@
 using System;
 using System.Data;
 using System.Linq;
-using Utility.FeatureSet;
-using Utility.Files;
-using Utility.Info;
-using Utility.Modularization.Commissioning;
-using Utility.Notifications;
 using Utility.Operations;
 using Utility.Resources;
-using Utility.Types;
 
 using CommLayerInterface;
-
-using DeviceLayerInterface;
 
 using NetworkLayout;
 
 using FeatureGenerics.ViewModel;
 
 using FeatureDeviceInfo;
-using FeatureDeviceInfo.Processes;
 using FeatureDeviceInfo.DataModels;
-
-using FeatureGenerics.Converters;
 
 using FeatureGenerics.Scripts;
 

@@ -1,13 +1,6 @@
-using DeviceLayerInterface;
-using FeatureGenerics.Converters;
 using FeatureGenerics.ViewModel;
 using FeatureDeviceInfo.DataModels;
-using FeatureDeviceInfo.Processes;
 using NetworkLayout;
-using Utility.Error;
-using Utility.FeatureSet;
-using Utility.Info;
-using Utility.Modularization.Commissioning;
 using Utility.Operations;
 using Utility.Resources;
 
