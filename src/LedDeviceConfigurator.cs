@@ -184,9 +184,8 @@ class LedDeviceConfigurator : DeviceInfoScript
 
     /// <summary>
     /// Pads the value on the right with paddingChar up to length characters. A longer value is
-    /// returned unchanged and not cut, so the write can then run past the field's length. PadRight
-    /// already reaches the full length, so the loop body runs at most once. A null input throws on
-    /// Length.
+    /// cut to length, so the write stays inside its field. PadRight already reaches the full
+    /// length, so the loop body runs at most once. A null input throws on Length.
     /// </summary>
     private string replaceIfUnspecifiedOrEmptyString(string inputStr, int length, char paddingChar)
     {
@@ -197,6 +196,6 @@ class LedDeviceConfigurator : DeviceInfoScript
             retVal = retVal.PadRight(length, paddingChar);
         }
 
-        return retVal;
+        return retVal.Substring(0, length);
     }
 }

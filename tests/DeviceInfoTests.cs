@@ -43,6 +43,11 @@ public class DeviceInfoTests
             + "R7\0\0\0\0\0\0" + "CW\0\0" + "B3X2\0\0\0\0", bank);
         RefreshAll();
         Assert.Equal(new[] { "LD-40W", "Hall 2", "4711        ", "R7", "CW", "B3X2" }, Values());
+
+        // A value longer than its field is cut to it and leaves the next field as it was.
+        configurator.ApplyDeviceLabel("Hall 2 north wing", node);
+        RefreshAll();
+        Assert.Equal(new[] { "LD-40W", "Hall 2 north win", "4711        ", "R7", "CW", "B3X2" }, Values());
     }
 
     [Fact]
