@@ -57,7 +57,7 @@ class LedDeviceConfigurator : DeviceInfoScript
 
     protected override void DeviceModelValueAction(string deviceModel, NetworkNode node)
     {
-        string inputStr = replaceIfUnspecifiedOrEmptyString(deviceModel, StatusCodeProvider.dn(7), (char)StatusCodeProvider.dn(1));
+        string inputStr = padToFieldLength(deviceModel, StatusCodeProvider.dn(7), (char)StatusCodeProvider.dn(1));
         // Encoding.ASCII turns each non-ASCII character into '?', so the byte count equals the
         // padded string length.
         byte[] deviceModelArray = Encoding.ASCII.GetBytes(inputStr);
@@ -77,7 +77,7 @@ class LedDeviceConfigurator : DeviceInfoScript
 
     protected override void DeviceLabelValueAction(string deviceLabel, NetworkNode node)
     {
-        string inputStr = replaceIfUnspecifiedOrEmptyString(deviceLabel, StatusCodeProvider.dn(7), (char)StatusCodeProvider.dn(1));
+        string inputStr = padToFieldLength(deviceLabel, StatusCodeProvider.dn(7), (char)StatusCodeProvider.dn(1));
         byte[] deviceLabelArray = Encoding.ASCII.GetBytes(inputStr);
 
         UnlockMemoryBank((ushort)StatusCodeProvider.dn(9), node);
@@ -90,7 +90,7 @@ class LedDeviceConfigurator : DeviceInfoScript
     protected override void OrderCodeValueAction(string orderCode, NetworkNode node)
     {
         // The order code uses its own field length and padding character, unlike the other values.
-        string inputStr = replaceIfUnspecifiedOrEmptyString(orderCode, StatusCodeProvider.dn(12), (char)StatusCodeProvider.dn(17));
+        string inputStr = padToFieldLength(orderCode, StatusCodeProvider.dn(12), (char)StatusCodeProvider.dn(17));
         byte[] orderCodeArray = Encoding.ASCII.GetBytes(inputStr);
 
         UnlockMemoryBank((ushort)StatusCodeProvider.dn(9), node);
@@ -102,7 +102,7 @@ class LedDeviceConfigurator : DeviceInfoScript
 
     protected override void LedRefBinValueAction(string ledRefBinCode, NetworkNode node)
     {
-        string inputStr = replaceIfUnspecifiedOrEmptyString(ledRefBinCode, StatusCodeProvider.dn(14), (char)StatusCodeProvider.dn(1));
+        string inputStr = padToFieldLength(ledRefBinCode, StatusCodeProvider.dn(14), (char)StatusCodeProvider.dn(1));
         byte[] binCodeArray = Encoding.ASCII.GetBytes(inputStr);
 
         UnlockMemoryBank((ushort)StatusCodeProvider.dn(9), node);
@@ -114,7 +114,7 @@ class LedDeviceConfigurator : DeviceInfoScript
 
     protected override void LedColorCodeValueAction(string ledColorCode, NetworkNode node)
     {
-        string inputStr = replaceIfUnspecifiedOrEmptyString(ledColorCode, StatusCodeProvider.dn(5), (char)StatusCodeProvider.dn(1));
+        string inputStr = padToFieldLength(ledColorCode, StatusCodeProvider.dn(5), (char)StatusCodeProvider.dn(1));
         byte[] binCodeArray = Encoding.ASCII.GetBytes(inputStr);
 
         UnlockMemoryBank((ushort)StatusCodeProvider.dn(9), node);
@@ -126,7 +126,7 @@ class LedDeviceConfigurator : DeviceInfoScript
 
     protected override void LedBinCodeValueAction(string ledBinCode, NetworkNode node)
     {
-        string inputStr = replaceIfUnspecifiedOrEmptyString(ledBinCode, StatusCodeProvider.dn(14), (char)StatusCodeProvider.dn(1));
+        string inputStr = padToFieldLength(ledBinCode, StatusCodeProvider.dn(14), (char)StatusCodeProvider.dn(1));
         byte[] binCodeArray = Encoding.ASCII.GetBytes(inputStr);
 
         UnlockMemoryBank((ushort)StatusCodeProvider.dn(9), node);
@@ -187,7 +187,7 @@ class LedDeviceConfigurator : DeviceInfoScript
     /// cut to length, so the write stays inside its field. PadRight already reaches the full
     /// length, so the loop body runs at most once. A null input throws on Length.
     /// </summary>
-    private string replaceIfUnspecifiedOrEmptyString(string inputStr, int length, char paddingChar)
+    private string padToFieldLength(string inputStr, int length, char paddingChar)
     {
         string retVal = inputStr;
 
