@@ -137,7 +137,7 @@ class LedDeviceConfigurator : DeviceInfoScript
     }
 
 
-    protected override void HandleDeviceModelMessage(CommLayerInterface.CommunicationMessage message)
+    protected override void HandleDeviceModelMessage(CommunicationMessage message)
     {
         string dataStr = Encoding.ASCII.GetString(message.Data);
         // new char[n] holds n default '\0' characters, so a nonzero length trims NUL bytes from
@@ -146,14 +146,14 @@ class LedDeviceConfigurator : DeviceInfoScript
         AddDeviceModelRow(dataStr);
     }
 
-    protected override void HandleDeviceLabelMessage(CommLayerInterface.CommunicationMessage message)
+    protected override void HandleDeviceLabelMessage(CommunicationMessage message)
     {
         string dataStr = Encoding.ASCII.GetString(message.Data);
         dataStr = dataStr.Trim(new char[StatusCodeProvider.dn(0)]);
         AddDeviceLabelRow(dataStr);
     }
 
-    protected override void HandleOrderCodeMessage(CommLayerInterface.CommunicationMessage message)
+    protected override void HandleOrderCodeMessage(CommunicationMessage message)
     {
         string dataStr = Encoding.ASCII.GetString(message.Data);
         // This value is shown without trimming, so any padding read back from the bank stays in
@@ -161,21 +161,21 @@ class LedDeviceConfigurator : DeviceInfoScript
         AddOrderCodeRow(dataStr);
     }
 
-    protected override void HandleLedRefBinMessage(CommLayerInterface.CommunicationMessage message)
+    protected override void HandleLedRefBinMessage(CommunicationMessage message)
     {
         string dataStr = Encoding.ASCII.GetString(message.Data);
         dataStr = dataStr.Trim(new char[StatusCodeProvider.dn(0)]);
         AddLedRefBinCodeRow(dataStr);
     }
 
-    protected override void HandleLedColorCodeMessage(CommLayerInterface.CommunicationMessage message)
+    protected override void HandleLedColorCodeMessage(CommunicationMessage message)
     {
         string dataStr = Encoding.ASCII.GetString(message.Data);
         dataStr = dataStr.Trim(new char[StatusCodeProvider.dn(0)]);
         AddLedColorCodeRow(dataStr);
     }
 
-    protected override void HandleLedBinCodeMessage(CommLayerInterface.CommunicationMessage message)
+    protected override void HandleLedBinCodeMessage(CommunicationMessage message)
     {
         string dataStr = Encoding.ASCII.GetString(message.Data);
         dataStr = dataStr.Trim(new char[StatusCodeProvider.dn(0)]);
