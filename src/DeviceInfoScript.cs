@@ -151,7 +151,6 @@ abstract class DeviceInfoScript : FeatureScript
     {
         // Unlike the other setters, the order code is checked before anything is queued, so an
         // invalid value never reaches the device.
-        bool orderCodeNumberIsDigits;
         // The table is cleared before validation, so a rejected order code still leaves the table
         // empty.
         FeatureData[DeviceInfo.OrderCode].Clear();
@@ -161,8 +160,7 @@ abstract class DeviceInfoScript : FeatureScript
         // All returns true for an empty sequence, so an empty or all-blank code passes this check
         // and is queued as an empty string; char.IsDigit also accepts Unicode decimal digits, not
         // only 0 to 9.
-        orderCodeNumberIsDigits = orderCodeNumber.All(char.IsDigit);
-        if (!orderCodeNumberIsDigits)
+        if (!orderCodeNumber.All(char.IsDigit))
         {
             // An ArgumentException reaches the caller synchronously, and no action is queued for
             // this node.
