@@ -115,11 +115,11 @@ class LedDeviceConfigurator : DeviceInfoScript
     protected override void LedColorCodeValueAction(string ledColorCode, NetworkNode node)
     {
         string inputStr = padToFieldLength(ledColorCode, StatusCodeProvider.dn(5), (char)StatusCodeProvider.dn(1));
-        byte[] binCodeArray = Encoding.ASCII.GetBytes(inputStr);
+        byte[] colorCodeArray = Encoding.ASCII.GetBytes(inputStr);
 
         UnlockMemoryBank((ushort)StatusCodeProvider.dn(9), node);
 
-        WriteMemoryBank((ushort)StatusCodeProvider.dn(9), (byte)StatusCodeProvider.dn(15), binCodeArray, node);
+        WriteMemoryBank((ushort)StatusCodeProvider.dn(9), (byte)StatusCodeProvider.dn(15), colorCodeArray, node);
 
         LockMemoryBank((ushort)StatusCodeProvider.dn(9), node);
     }
